@@ -1,0 +1,161 @@
+// Stand-in for the iOS native billing plug-in: an always unpaid StoreKit that answers on a later frame; popups print.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// The one live T, made on its own kept GameObject when missing (or destroyed).
+public abstract class ISN_Singleton<T> : MonoBehaviour where T : MonoBehaviour, new()
+{
+    public static T instance
+    {
+        get
+        {
+            T found = FindObjectOfType(typeof(T)) as T;
+            if ((UnityEngine.Object)found == null)
+            {
+                GameObject holder = new GameObject(typeof(T).Name);
+                DontDestroyOnLoad(holder);
+                found = holder.AddComponent<T>();
+            }
+            return found;
+        }
+    }
+
+    public static T Instance
+    {
+        get { return instance; }
+    }
+}
+
+public enum InAppPurchaseState
+{
+    Purchased,
+    Restored,
+    Deferred,
+    Failed
+}
+
+public class ISN_Error
+{
+    public ISN_Error(int code, string description)
+    {
+        Code = code;
+        Description = description;
+    }
+
+    public int Code { get; private set; }
+    public string Description { get; private set; }
+}
+
+public class ISN_Result
+{
+    public ISN_Result(ISN_Error error)
+    {
+        Error = error;
+    }
+
+    // Null when it succeeded.
+    public ISN_Error Error { get; private set; }
+
+    public bool IsSucceeded
+    {
+        get { return Error == null; }
+    }
+}
+
+public class IOSStoreKitResult
+{
+    public IOSStoreKitResult(string productIdentifier, InAppPurchaseState state)
+    {
+        ProductIdentifier = productIdentifier;
+        State = state;
+    }
+
+    public string ProductIdentifier { get; private set; }
+    public InAppPurchaseState State { get; private set; }
+}
+
+public class IOSStoreKitVerificationResponse
+{
+}
+
+public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
+{
+    public static event Action<ISN_Result> OnStoreKitInitComplete;
+    public static event Action<IOSStoreKitResult> OnTransactionComplete;
+    public static event Action<ISN_Result> OnRestoreComplete;
+    public static event Action<IOSStoreKitVerificationResponse> OnVerificationComplete;
+
+    private List<string> productIds = new List<string>();
+    private List<string> products = new List<string>();
+    // Answers asked since the last Update wait one more Update, so none comes in the asking frame.
+    private List<Action> asked = new List<Action>();
+    private List<Action> due = new List<Action>();
+
+    // The ids the store knows, filled by a successful init.
+    public List<string> Products
+    {
+        get { return products; }
+    }
+
+    public void AddProductId(string productId)
+    {
+        if (!productIds.Contains(productId))
+        {
+            productIds.Add(productId);
+        }
+    }
+
+    public void LoadStore()
+    {
+        asked.Add(() =>
+        {
+            products = new List<string>(productIds);
+            Raise(OnStoreKitInitComplete, new ISN_Result(null));
+        });
+    }
+
+    // Nothing can be paid for here: every purchase fails.
+    public void BuyProduct(string productId)
+    {
+        asked.Add(() => Raise(OnTransactionComplete, new IOSStoreKitResult(productId, InAppPurchaseState.Failed)));
+    }
+
+    // Nothing was ever bought, so the restore succeeds without any transaction.
+    public void RestorePurchases()
+    {
+        asked.Add(() => Raise(OnRestoreComplete, new ISN_Result(null)));
+    }
+
+    private void Update()
+    {
+        List<Action> now = due;
+        due = asked;
+        asked = new List<Action>();
+        foreach (Action answer in now)
+        {
+            answer();
+        }
+    }
+
+    private static void Raise<TResult>(Action<TResult> handlers, TResult result)
+    {
+        if (handlers != null)
+        {
+            handlers(result);
+        }
+    }
+}
+
+public static class IOSNativePopUpManager
+{
+    // Popups only print, so none stays open.
+    public static void dismissCurrentAlert()
+    {
+    }
+
+    public static void showMessage(string title, string message)
+    {
+        Console.WriteLine("Popup: " + title + ": " + message);
+    }
+}
