@@ -41,11 +41,11 @@ public class AdsManager : MonoBehaviour {
 				MasterAudio.MuteBus("Music");
 				MasterAudio.MuteBus("Effects");
 			}
-			// Effects always comes back, but Music only when the player's "Mute" preference is 0,
+			// Effects always comes back, but Music only when the player's "Music" preference is 0 (on),
 			// so an ad never overrides a user mute.
 			if (adState.Equals("audio_finished")) {
 				MasterAudio.UnmuteBus("Effects");
-				if(PlayerPrefs.GetInt("Mute") == 0)
+				if(PlayerPrefs.GetInt("Music") == 0)
 					MasterAudio.UnmuteBus("Music");
 			}
 			
@@ -68,7 +68,7 @@ public class AdsManager : MonoBehaviour {
 			}
 			if (adState.Equals("audio_finished")) {
 				MasterAudio.UnmuteBus("Effects");
-				if(PlayerPrefs.GetInt("Mute") == 0)
+				if(PlayerPrefs.GetInt("Music") == 0)
 					MasterAudio.UnmuteBus("Music");
 			}
 			

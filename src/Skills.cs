@@ -270,7 +270,7 @@ public class Skills : MonoBehaviour
     public void BoostCoinDrop()
     {
         buttonCoinBoost.interactable = false;
-        ObscuredPrefs.SetFloat("CoinBoostMultiplier", ObscuredPrefs.GetFloat("CoinBoost", 2));
+        ObscuredPrefs.SetFloat("CoinMultiplier", ObscuredPrefs.GetFloat("CoinBoost", 2));
         coinBoostTween.Kill();
         coinBoostTween = DOVirtual.DelayedCall(ObscuredPrefs.GetFloat("CoinBoostMultiplierDuration", 30), onBoostCoinOver);
         GameManager.UpdateValues();
@@ -278,7 +278,7 @@ public class Skills : MonoBehaviour
 
     void onBoostCoinOver()
     {
-        ObscuredPrefs.SetFloat("CoinBoostMultiplier", 1);
+        ObscuredPrefs.SetFloat("CoinMultiplier", 1);
         float cd = ObscuredPrefs.GetFloat("CoinBoostMultiplierCD", 1200);
         coinBoostTweenCD = DOVirtual.Float(cd, 0, cd, onBoostCoinCooldown).OnComplete(onBoostCoinCooldownOver);
     }
