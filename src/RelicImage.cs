@@ -9,10 +9,13 @@ public class RelicImage : MonoBehaviour
     void Start()
     {
         GameManager.OnValuesUpdated += onCheck;
+        // An inactive object never starts, so the image starts active and hides itself here.
+        gameObject.SetActive(false);
         onCheck();
     }
 
-    private void OnDisable()
+    // Not OnDisable: the hidden image must keep listening to show itself.
+    private void OnDestroy()
     {
         GameManager.OnValuesUpdated -= onCheck;
     }
