@@ -34,14 +34,14 @@ namespace DG.Tweening
     public class Tween
     {
         // Frame times do not add up exactly (30 x 1/30 may fall just short of 1).
-        private const float Epsilon = 1e-4f;
+        private const double Epsilon = 1e-4;
 
         internal object id;
         internal object target;
         internal float duration;
         internal float delay;
-        internal float delayElapsed;
-        internal float elapsed;
+        internal double delayElapsed;
+        internal double elapsed;
         internal int loops = 1;
         internal LoopType loopType = LoopType.Restart;
         internal Ease ease = Ease.Linear;
@@ -67,7 +67,7 @@ namespace DG.Tweening
                 {
                     return;
                 }
-                deltaTime = Math.Max(0, delayElapsed - delay);
+                deltaTime = (float)Math.Max(0, delayElapsed - delay);
                 delayElapsed = delay;
             }
             elapsed += deltaTime;
@@ -86,7 +86,7 @@ namespace DG.Tweening
         {
             if (loops > 0)
             {
-                elapsed = duration * loops;
+                elapsed = (double)duration * loops;
             }
             Place();
             DOTween.Remove(this);
@@ -105,7 +105,7 @@ namespace DG.Tweening
 
         internal float LoopElapsed()
         {
-            return Math.Min(duration, elapsed - LoopIndex() * duration);
+            return (float)Math.Min(duration, elapsed - LoopIndex() * (double)duration);
         }
 
         /// <summary>Starts the tween if it has not started, then sets the target for the time.</summary>
@@ -342,7 +342,7 @@ namespace DG.Tweening
         /// <summary>Seconds played, without the delay.</summary>
         public static float Elapsed(this Tween t, bool includeLoops = true)
         {
-            return t == null ? 0 : includeLoops ? t.elapsed : t.LoopElapsed();
+            return t == null ? 0 : includeLoops ? (float)t.elapsed : t.LoopElapsed();
         }
 
         public static float ElapsedPercentage(this Tween t, bool includeLoops = true)
@@ -351,7 +351,7 @@ namespace DG.Tweening
             {
                 return t == null ? 0 : 1;
             }
-            return includeLoops && t.loops > 0 ? t.elapsed / (t.duration * t.loops) : t.LoopElapsed() / t.duration;
+            return includeLoops && t.loops > 0 ? (float)(t.elapsed / t.duration / t.loops) : t.LoopElapsed() / t.duration;
         }
     }
 
