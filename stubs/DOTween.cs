@@ -71,7 +71,7 @@ namespace DG.Tweening
                 delayElapsed = delay;
             }
             elapsed += deltaTime;
-            if (loops > 0 && elapsed + Epsilon >= duration * loops)
+            if (loops > 0 && elapsed + Epsilon >= (double)duration * loops)
             {
                 Finish();
             }
