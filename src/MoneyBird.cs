@@ -144,6 +144,8 @@ public class MoneyBird : MonoBehaviour
         rect.DOKill();
         canvas.interactable = false;
         canvas.alpha = 0;
+        // The away reward is paid once: init() must not show it again.
+        isComingBack = false;
         rect.anchoredPosition = new Vector2(-1000, 440);
         time = DOVirtual.DelayedCall(Random.Range(30f, 45f), Spawn);
 
