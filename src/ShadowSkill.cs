@@ -85,12 +85,12 @@ public class ShadowSkill : MonoBehaviour
         if (tweenCD != null && tweenCD.IsPlaying())
         {
             // Here elapsed holds the time left, not the time run. It is kept for the conversion at
-            // quit.
-            elapsed = ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1) - tweenCD.Elapsed() - (float)time;
+            // quit, and a positive one is the time left that the rebuilt tweener started from.
+            elapsed = (elapsed > 0 ? elapsed : ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1)) - tweenCD.Elapsed() - (float)time;
             if (elapsed > 0)
             {
                 button.interactable = false;
-                tweenCD.ChangeStartValue(ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - (baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1)) - tweenCD.Elapsed() - (float)time);
+                tweenCD.ChangeStartValue(elapsed, elapsed);
             }
             else
             {
@@ -156,6 +156,8 @@ public class ShadowSkill : MonoBehaviour
     {
         button.interactable = true;
         text.text = string.Empty;
+        tweenCD.Kill();
+        elapsed = 0;
         // Setting this to null is what lets Spawn and onCheckAvailable allow the button again.
         tweenCD = null;
     }

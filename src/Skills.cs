@@ -72,7 +72,7 @@ public class Skills : MonoBehaviour
     {
         if (shadowTweenCD != null && shadowTweenCD.IsPlaying())
         {
-            ObscuredPrefs.SetFloat("ShadowCDTime", shadowTweenCD.Elapsed());
+            ObscuredPrefs.SetFloat("PanelShadowCDTime", shadowTweenCD.Elapsed());
         }
     }
 
@@ -83,14 +83,14 @@ public class Skills : MonoBehaviour
     /// </summary>
     private void OnCheckTime(double time)
     {
-        float shadowCDTime = ObscuredPrefs.GetFloat("ShadowCDTime");
-        if (shadowTween != null && shadowTweenCD.IsPlaying())
+        float shadowCDTime = ObscuredPrefs.GetFloat("PanelShadowCDTime");
+        if (shadowTweenCD != null && shadowTweenCD.IsPlaying())
         {
             // If this is above zero the cooldown is still running after the time away.
             float elapsed = ObscuredPrefs.GetFloat("ShadowCD", 600) - shadowTweenCD.Elapsed() - (float)time;
             if (elapsed > 0)
             {
-                shadowTweenCD.ChangeStartValue(ObscuredPrefs.GetFloat("ShadowCD", 600) - shadowTweenCD.Elapsed() - (float)time);
+                shadowTweenCD.Goto(shadowTweenCD.Elapsed() + (float)time, true);
             }
             else
             {
@@ -103,17 +103,18 @@ public class Skills : MonoBehaviour
             float elapsed = cd - shadowCDTime - (float)time;
             if (elapsed > 0)
             {
+                buttonShadow.interactable = false;
                 shadowTweenCD = DOVirtual.Float(cd, 0, cd, onShadowCooldown).OnComplete(onShadowCooldownOver);
-                // The tweener runs for the full cooldown length but starts from the reduced value,
-                // so the display jumps to the time actually left.
-                shadowTweenCD.ChangeStartValue(elapsed);
+                // The tweener is sent on by the seconds already run and the time away, so it ends
+                // when the cooldown does.
+                shadowTweenCD.Goto(shadowCDTime + (float)time, true);
             }
             else
             {
                 onShadowCooldownOver();
             }
             // Cleared so that a later return does not apply the same saved cooldown a second time.
-            ObscuredPrefs.SetFloat("ShadowCDTime", 0);
+            ObscuredPrefs.SetFloat("PanelShadowCDTime", 0);
         }
     }
 
@@ -162,6 +163,7 @@ public class Skills : MonoBehaviour
     {
         buttonShadow.interactable = true;
         textShadow.text = string.Empty;
+        shadowTweenCD.Kill();
     }
 
     public void BoostCrewDamage()

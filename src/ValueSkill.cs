@@ -81,11 +81,11 @@ public class ValueSkill : MonoBehaviour
         if (tweenCD != null && tweenCD.IsPlaying())
         {
             // elapsed is the time left after the time away; 0 or less ends the cooldown now.
-            elapsed = ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - (baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1)) - tweenCD.Elapsed() - (float)time;
+            elapsed = (elapsed > 0 ? elapsed : ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - (baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1))) - tweenCD.Elapsed() - (float)time;
             if (elapsed > 0)
             {
                 button.interactable = false;
-                tweenCD.ChangeStartValue(ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - (baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1)) - tweenCD.Elapsed() - (float)time);
+                tweenCD.ChangeStartValue(elapsed, elapsed);
             }
             else
             {
@@ -148,6 +148,8 @@ public class ValueSkill : MonoBehaviour
     {
         button.interactable = true;
         text.text = string.Empty;
+        tweenCD.Kill();
+        elapsed = 0;
         tweenCD = null;
     }
 }

@@ -334,6 +334,17 @@ namespace DG.Tweening
             }
         }
 
+        /// <summary>Sends the tween to a time (without the delay); at or past its end it completes.</summary>
+        public static void Goto(this Tween t, float to, bool andPlay = false)
+        {
+            if (t != null && t.active)
+            {
+                t.delayElapsed = t.delay;
+                t.elapsed = 0;
+                DOTween.Safely(t, () => t.Step(to));
+            }
+        }
+
         public static bool IsPlaying(this Tween t)
         {
             return t != null && t.active;
