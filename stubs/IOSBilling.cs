@@ -3,28 +3,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// The one live T, made on its own kept GameObject when missing (or destroyed).
-public abstract class ISN_Singleton<T> : MonoBehaviour where T : MonoBehaviour, new()
+// The same lazily made, kept singleton as the Android plug-in's.
+public abstract class ISN_Singleton<T> : SA_Singleton<T> where T : MonoBehaviour, new()
 {
-    public static T instance
-    {
-        get
-        {
-            T found = FindObjectOfType(typeof(T)) as T;
-            if ((UnityEngine.Object)found == null)
-            {
-                GameObject holder = new GameObject(typeof(T).Name);
-                DontDestroyOnLoad(holder);
-                found = holder.AddComponent<T>();
-            }
-            return found;
-        }
-    }
-
-    public static T Instance
-    {
-        get { return instance; }
-    }
 }
 
 public enum InAppPurchaseState

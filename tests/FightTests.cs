@@ -29,7 +29,6 @@ public class FightTests
 
     private static Enemy Foe() => Engine.Components<Enemy>().Single(e => e.gameObject.activeInHierarchy);
 
-    private static bool Shown(string name) => Fresh.Find<RectTransform>(name).gameObject.activeInHierarchy;
 
     [Fact]
     public void FishingThrowsAnEnemyOnTheShipThatTapsHitOnlyOnceItLanded()
@@ -79,11 +78,11 @@ public class FightTests
         ObscuredPrefs.SetFloat("GuardianSpawnBoost", 0.95f);
         host = Play(host);
         Assert.False(Foe().isBoss);
-        Assert.False(Shown("Retreat"));
+        Assert.False(Fresh.Shown("Retreat"));
         host.Run("tap");
         host.Run("wait 1.6");
         Assert.Equal(("Kraken", "150"), (Foe().nameText.text, Foe().lifeText.text));
-        Assert.True(Shown("Retreat"));
+        Assert.True(Fresh.Shown("Retreat"));
         host.Run("tap");
         host.Run("wait 2.1");
         Assert.Equal((2, 1), (ObscuredPrefs.GetInt("MainLevel"), ObscuredPrefs.GetInt("Minion")));
@@ -103,18 +102,18 @@ public class FightTests
         Assert.True(Foe().isBoss);
         host.Run("wait 4");
         Assert.False(Foe().isBoss);
-        Assert.True(Shown("Fight"));
-        Assert.False(Shown("Retreat"));
+        Assert.True(Fresh.Shown("Fight"));
+        Assert.False(Fresh.Shown("Retreat"));
         Assert.True(ObscuredPrefs.GetBool("BossEscaped"));
         host.Run("click Fight");
         host.Run("wait 1.6");
         Assert.Equal("Kraken", Foe().nameText.text);
-        Assert.True(Shown("Retreat"));
-        Assert.False(Shown("Fight"));
+        Assert.True(Fresh.Shown("Retreat"));
+        Assert.False(Fresh.Shown("Fight"));
         host.Run("click Retreat");
         host.Run("wait 1.6");
         Assert.False(Foe().isBoss);
-        Assert.True(Shown("Fight"));
+        Assert.True(Fresh.Shown("Fight"));
         Assert.True(ObscuredPrefs.GetBool("BossEscaped"));
     }
 

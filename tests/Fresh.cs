@@ -46,6 +46,11 @@ public static class Fresh
         return Start(true);
     }
 
+    public static bool Shown(string name)
+    {
+        return Find<RectTransform>(name).gameObject.activeInHierarchy;
+    }
+
     public static T Find<T>(string name) where T : Component
     {
         return Engine.Components<T>().First(c => c.gameObject.name == name);

@@ -9,7 +9,6 @@ public class UpgradeTests
 {
     private static string Text(string name) => Engine.Components<TextMeshProUGUI>().Last(t => t.gameObject.name == name && t.gameObject.activeInHierarchy).text;
     private static bool Interactable(string name) => Fresh.Find<Button>(name).interactable;
-    private static bool Shown(string name) => Fresh.Find<RectTransform>(name).gameObject.activeInHierarchy;
     private static int Count(string name) => Engine.Components<RectTransform>().Count(r => r.gameObject.name == name && r.gameObject.activeInHierarchy);
 
     private static void Coins(double coins)
@@ -26,14 +25,14 @@ public class UpgradeTests
         host.Run("click Play");
         host.Run("wait 2");
         Assert.False(Interactable("BuyHero"));
-        Assert.False(Shown("HeroArrow"));
+        Assert.False(Fresh.Shown("HeroArrow"));
         Coins(10);
-        Assert.True(Shown("HeroArrow"));
+        Assert.True(Fresh.Shown("HeroArrow"));
         Assert.True(host.Click("BuyHero"));
         Assert.Equal(2, ObscuredPrefs.GetDouble("TapDamage"));
         Assert.Equal(6, ObscuredPrefs.GetDouble("TotalCoins"));
         Assert.Equal("Level 2", Text("HeroLevel"));
-        Assert.False(Shown("HeroArrow"));
+        Assert.False(Fresh.Shown("HeroArrow"));
         host.Run("wait 2.2");
         host.Run("tap");
         Assert.Equal("28", Text("EnemyHealth"));
@@ -91,12 +90,12 @@ public class UpgradeTests
         ObscuredPrefs.SetDouble("TotalRubys", 3);
         host.Run("click Play");
         host.Run("wait 2");
-        Assert.False(Shown("CrewDPSRelicImage"));
+        Assert.False(Fresh.Shown("CrewDPSRelicImage"));
         Assert.True(host.Click("BuyCrewDPSRelic"));
         Assert.Equal(2, ObscuredPrefs.GetDouble("TotalRubys"));
         Assert.Equal(1.1f, ObscuredPrefs.GetFloat("CrewDPSRelicBoost"));
-        Assert.True(Shown("CrewDPSRelicImage"));
-        Assert.False(Shown("GameSpeedImage"));
+        Assert.True(Fresh.Shown("CrewDPSRelicImage"));
+        Assert.False(Fresh.Shown("GameSpeedImage"));
         Assert.Equal("2", Text("GameSpeedCost"));
         Assert.True(host.Click("BuyGameSpeed"));
         Assert.Equal(0, ObscuredPrefs.GetDouble("TotalRubys"));
@@ -180,8 +179,8 @@ public class UpgradeTests
         Assert.False(ObscuredPrefs.GetBool("Gunner"));
         Assert.Equal(0, ObscuredPrefs.GetInt("ShadowLevel"));
         Assert.Equal(2, ObscuredPrefs.GetInt("CrewDPSRelicLevel"));
-        Assert.True(Shown("Play"));
-        Assert.False(Shown("Menu"));
+        Assert.True(Fresh.Shown("Play"));
+        Assert.False(Fresh.Shown("Menu"));
         Assert.Equal(0, Count("Gunner(Clone)"));
         Assert.Equal("1", Text("Level"));
     }
