@@ -25,6 +25,26 @@ public abstract class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour, n
     {
         get { return instance; }
     }
+
+    // Answers asked since the last Update wait one more Update, so none comes in the asking frame.
+    private List<Action> asked = new List<Action>();
+    private List<Action> due = new List<Action>();
+
+    protected void Answer(Action answer)
+    {
+        asked.Add(answer);
+    }
+
+    private void Update()
+    {
+        List<Action> now = due;
+        due = asked;
+        asked = new List<Action>();
+        foreach (Action answer in now)
+        {
+            answer();
+        }
+    }
 }
 
 public class GooglePurchaseTemplate
@@ -72,9 +92,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
     private List<string> products = new List<string>();
     private AndroidInventory inventory = new AndroidInventory();
-    // Answers asked since the last Update wait one more Update, so none comes in the asking frame.
-    private List<Action> asked = new List<Action>();
-    private List<Action> due = new List<Action>();
 
     // Nothing is ever bought here, so the inventory stays empty.
     public AndroidInventory Inventory
@@ -92,39 +109,20 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 
     public void LoadStore()
     {
-        asked.Add(() => Raise(ActionBillingSetupFinished, new BillingResult(BillingResult.RESPONSE_OK, "Billing setup finished", null)));
+        Answer(() => ActionBillingSetupFinished?.Invoke(new BillingResult(BillingResult.RESPONSE_OK, "Billing setup finished", null)));
     }
 
     public void RetrieveProducDetails()
     {
         string message = products.Count + " products retrieved";
-        asked.Add(() => Raise(ActionRetrieveProducsFinished, new BillingResult(BillingResult.RESPONSE_OK, message, null)));
+        Answer(() => ActionRetrieveProducsFinished?.Invoke(new BillingResult(BillingResult.RESPONSE_OK, message, null)));
     }
 
     public void Purchase(string SKU)
     {
         GooglePurchaseTemplate purchase = new GooglePurchaseTemplate();
         purchase.SKU = SKU;
-        asked.Add(() => Raise(ActionProductPurchased, new BillingResult(BillingResult.RESPONSE_USER_CANCELED, "User canceled", purchase)));
-    }
-
-    private void Update()
-    {
-        List<Action> now = due;
-        due = asked;
-        asked = new List<Action>();
-        foreach (Action answer in now)
-        {
-            answer();
-        }
-    }
-
-    private static void Raise(Action<BillingResult> handlers, BillingResult result)
-    {
-        if (handlers != null)
-        {
-            handlers(result);
-        }
+        Answer(() => ActionProductPurchased?.Invoke(new BillingResult(BillingResult.RESPONSE_USER_CANCELED, "User canceled", purchase)));
     }
 }
 

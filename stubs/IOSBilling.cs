@@ -69,9 +69,6 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
 
     private List<string> productIds = new List<string>();
     private List<string> products = new List<string>();
-    // Answers asked since the last Update wait one more Update, so none comes in the asking frame.
-    private List<Action> asked = new List<Action>();
-    private List<Action> due = new List<Action>();
 
     // The ids the store knows, filled by a successful init.
     public List<string> Products
@@ -89,42 +86,23 @@ public class IOSInAppPurchaseManager : ISN_Singleton<IOSInAppPurchaseManager>
 
     public void LoadStore()
     {
-        asked.Add(() =>
+        Answer(() =>
         {
             products = new List<string>(productIds);
-            Raise(OnStoreKitInitComplete, new ISN_Result(null));
+            OnStoreKitInitComplete?.Invoke(new ISN_Result(null));
         });
     }
 
     // Nothing can be paid for here: every purchase fails.
     public void BuyProduct(string productId)
     {
-        asked.Add(() => Raise(OnTransactionComplete, new IOSStoreKitResult(productId, InAppPurchaseState.Failed)));
+        Answer(() => OnTransactionComplete?.Invoke(new IOSStoreKitResult(productId, InAppPurchaseState.Failed)));
     }
 
     // Nothing was ever bought, so the restore succeeds without any transaction.
     public void RestorePurchases()
     {
-        asked.Add(() => Raise(OnRestoreComplete, new ISN_Result(null)));
-    }
-
-    private void Update()
-    {
-        List<Action> now = due;
-        due = asked;
-        asked = new List<Action>();
-        foreach (Action answer in now)
-        {
-            answer();
-        }
-    }
-
-    private static void Raise<TResult>(Action<TResult> handlers, TResult result)
-    {
-        if (handlers != null)
-        {
-            handlers(result);
-        }
+        Answer(() => OnRestoreComplete?.Invoke(new ISN_Result(null)));
     }
 }
 
