@@ -56,7 +56,7 @@ public class Withdrawel : MonoBehaviour
 
     /// <summary>
     /// Reset is broadcast to the popup before the rubies are computed. The ruby formula reads only
-    /// MainLevel and TotalGems, which the upgrade Resets do not touch.
+    /// MainLevel and TotalGems, which the upgrade Resets do not touch; both start over after it.
     /// </summary>
     public void Purchase()
     {
@@ -68,11 +68,12 @@ public class Withdrawel : MonoBehaviour
             double baseR = Mathf.FloorToInt(ObscuredPrefs.GetInt("MainLevel", 1) / 100f);
             double gems = ObscuredPrefs.GetDouble("TotalGems", 0);
             double curR = ObscuredPrefs.GetDouble("TotalRubys", 0);
-            // Rubies accumulate across resets, and the coin, level, boss and minion state starts
+            // Rubies accumulate across resets, and the coin, coral, level, boss and minion state starts
             // over. Reloading the scene makes every component re-read prefs.
             double bRs = curR + baseR + gems;
             ObscuredPrefs.SetDouble("TotalRubys",bRs );
             ObscuredPrefs.SetDouble("TotalCoins", 0);
+            ObscuredPrefs.SetDouble("TotalGems", 0);
             ObscuredPrefs.SetInt("MainLevel", 1);
             ObscuredPrefs.SetBool("BossEscaped", false);
             ObscuredPrefs.SetInt("Minion", 1);

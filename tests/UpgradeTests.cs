@@ -172,6 +172,7 @@ public class UpgradeTests
         host.Run("wait 0.1");
         Assert.Equal(6, ObscuredPrefs.GetDouble("TotalRubys"));
         Assert.Equal(0, ObscuredPrefs.GetDouble("TotalCoins"));
+        Assert.Equal(0, ObscuredPrefs.GetDouble("TotalGems"));
         Assert.Equal(1, ObscuredPrefs.GetInt("MainLevel"));
         Assert.Equal(1, ObscuredPrefs.GetInt("Minion"));
         Assert.False(ObscuredPrefs.GetBool("BossEscaped"));
