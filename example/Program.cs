@@ -54,7 +54,11 @@ public class Host
         switch (words[0])
         {
             case "tap":
-                int taps = argument == "" ? 1 : int.Parse(argument, CultureInfo.InvariantCulture);
+                int taps = 1;
+                if (argument != "" && !int.TryParse(argument, NumberStyles.Integer, CultureInfo.InvariantCulture, out taps))
+                {
+                    goto default;
+                }
                 for (int i = 0; i < taps; i++)
                 {
                     Engine.touching = true;
@@ -68,7 +72,11 @@ public class Host
                 Engine.Frame();
                 break;
             case "wait":
-                int frames = (int)Math.Round(double.Parse(argument, CultureInfo.InvariantCulture) * 30);
+                if (!double.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds))
+                {
+                    goto default;
+                }
+                int frames = (int)Math.Round(seconds * 30);
                 for (int i = 0; i < frames; i++)
                 {
                     Engine.Frame();
