@@ -9,6 +9,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public class ComeBack : MonoBehaviour {
     public delegate void PlayerComeBack(double time);
     public static event PlayerComeBack OnPlayerComeBack;
+    // Unity also sends an unpause after Awake at start; only a resume after a pause counts here.
+    private bool wasPaused;
 
     void Start() {
         startApp();
@@ -22,9 +24,10 @@ public class ComeBack : MonoBehaviour {
 
         if (paused) {
 
+            wasPaused = true;
             ObscuredPrefs.SetString("SysTime", "" + System.DateTime.Now);
 
-        } else {
+        } else if (wasPaused) {
 
             startApp();
 
