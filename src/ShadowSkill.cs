@@ -128,9 +128,9 @@ public class ShadowSkill : MonoBehaviour
             shadowClone.SetParent(ship, false);
 
             tween.Kill();
-            // The stored duration wins. If none is set, the fallback is baseDuration reduced by
-            // (SkillDurationRelicBoost - 1) of itself.
-            tween = DOVirtual.DelayedCall(ObscuredPrefs.GetFloat(saveName + "Duration", baseDuration - (baseDuration * (ObscuredPrefs.GetFloat("SkillDurationRelicBoost", 1) - 1))), onOver);
+            // The stored duration (baseDuration if none is set) is lengthened by baseDuration
+            // times (SkillDurationRelicBoost - 1).
+            tween = DOVirtual.DelayedCall(ObscuredPrefs.GetFloat(saveName + "Duration", baseDuration) + baseDuration * (ObscuredPrefs.GetFloat("SkillDurationRelicBoost", 1) - 1), onOver);
             float cd = ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - (baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1));
             tweenCD = DOVirtual.Float(cd, 0, cd, onCooldown).OnComplete(onCooldownOver);
         }

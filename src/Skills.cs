@@ -182,6 +182,7 @@ public class Skills : MonoBehaviour
         // Restores the neutral multiplier, then starts the cooldown, so the button stays locked
         // for the duration plus the cooldown.
         ObscuredPrefs.SetFloat("CrewDPSMultiplier", 1);
+        GameManager.UpdateValues();
         float cd = ObscuredPrefs.GetFloat("CrewDPSMultiplierCD", 600);
         crewDamageTweenCD = DOVirtual.Float(cd, 0, cd, onBoostCrewDamageCooldown).OnComplete(onBoostCrewDamageCooldownOver);
     }
@@ -215,6 +216,7 @@ public class Skills : MonoBehaviour
     void onBoostCrewSpeedOver()
     {
         ObscuredPrefs.SetFloat("CrewIASMultiplier", 1);
+        GameManager.UpdateValues();
         float cd = ObscuredPrefs.GetFloat("CrewIASMultiplierCD", 1800);
         crewSpeedTweenCD = DOVirtual.Float(cd, 0, cd, onBoostCrewSpeedCooldown).OnComplete(onBoostCrewSpeedCooldownOver);
     }
@@ -248,6 +250,7 @@ public class Skills : MonoBehaviour
     void onBoostTapDamageOver()
     {
         ObscuredPrefs.SetFloat("TapDamageMultiplier", 1);
+        GameManager.UpdateValues();
         float cd = ObscuredPrefs.GetFloat("TapDamageMultiplierCD", 1200);
         tapDamageTweenCD = DOVirtual.Float(cd, 0, cd, onBoostTapDamageCooldown).OnComplete(onBoostTapDamageCooldownOver);
     }
@@ -281,6 +284,7 @@ public class Skills : MonoBehaviour
     void onBoostCoinOver()
     {
         ObscuredPrefs.SetFloat("CoinMultiplier", 1);
+        GameManager.UpdateValues();
         float cd = ObscuredPrefs.GetFloat("CoinBoostMultiplierCD", 1200);
         coinBoostTweenCD = DOVirtual.Float(cd, 0, cd, onBoostCoinCooldown).OnComplete(onBoostCoinCooldownOver);
     }

@@ -119,7 +119,7 @@ public class ValueSkill : MonoBehaviour
             // If no boost value is stored this defaults to 1, which changes nothing.
             ObscuredPrefs.SetFloat(saveName + "Multiplier", ObscuredPrefs.GetFloat(saveName + "Boost", 1));
             tween.Kill();
-            tween = DOVirtual.DelayedCall(ObscuredPrefs.GetFloat(saveName + "Duration", baseDuration - (baseDuration * (ObscuredPrefs.GetFloat("SkillDurationRelicBoost", 1) - 1))), onBoostOver);
+            tween = DOVirtual.DelayedCall(ObscuredPrefs.GetFloat(saveName + "Duration", baseDuration) + baseDuration * (ObscuredPrefs.GetFloat("SkillDurationRelicBoost", 1) - 1), onBoostOver);
             float cd = ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - (baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1));
             tweenCD = DOVirtual.Float(cd, 0, cd, onBoostCooldown).OnComplete(onBoostCooldownOver);
             
@@ -131,6 +131,7 @@ public class ValueSkill : MonoBehaviour
     void onBoostOver()
     {
         ObscuredPrefs.SetFloat(saveName + "Multiplier", 1);
+        GameManager.UpdateValues();
     }
 
     void onBoostCooldown(float val)

@@ -115,6 +115,31 @@ public class SkillTests
     }
 
     /// <summary>
+    /// When the panel's tap boost ends, taps hit as before; the duration relic lengthens the skill
+    /// bar's by half, and its end restores the tap damage too.
+    /// </summary>
+    [Fact]
+    public void TapBoostsEndAsTheDurationRelicSaysAndTheirEndRestoresTheTapDamage()
+    {
+        Host host = Fresh.Start();
+        ObscuredPrefs.SetInt("TapDamageLevel", 1);
+        ObscuredPrefs.SetFloat("TapDamageBoost", 2);
+        ObscuredPrefs.SetFloat("SkillDurationRelicBoost", 1.5f);
+        host = Fight(host, 1);
+        host.Run("click TapDamage");
+        host.Run("wait 31");
+        host.Run("tap");
+        Assert.Equal("28", Text("EnemyHealth"));
+        host.Run("click TapDamageSkill");
+        host.Run("wait 44");
+        host.Run("tap");
+        Assert.Equal("24", Text("EnemyHealth"));
+        host.Run("wait 2");
+        host.Run("tap");
+        Assert.Equal("22", Text("EnemyHealth"));
+    }
+
+    /// <summary>
     /// A 90 s cooldown, 31 s run, then away twice, by a restart and by a pause, and again for the
     /// next use: 2 x 15 s away (SysTime keeps whole seconds: 15-16 s) leave 27-29 s; 2 x 1000 s end it.
     /// </summary>
