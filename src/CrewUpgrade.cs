@@ -101,6 +101,7 @@ public class CrewUpgrade : MonoBehaviour
 		ObscuredPrefs.SetBool(pirateName, false);
 		// The saved level is 0 but the in-memory level is 1 until the next OnEnable reloads it.
 		level = 1;
+		totalDamage = 1;
 	}
 	
 	public void Purchase()

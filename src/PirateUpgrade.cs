@@ -89,14 +89,16 @@ public class PirateUpgrade : MonoBehaviour
     }
 
     /// <summary>
-    /// This is called by name through BroadcastMessage during prestige. It only writes prefs and
-    /// the level field; cost and text are refreshed the next time OnEnable runs.
+    /// This is called by name through BroadcastMessage during prestige. It writes prefs, the level
+    /// and the damage, then refreshes cost and text.
     /// </summary>
     public void Reset()
     {
         ObscuredPrefs.SetInt("PirateUpgradeLevel", 1);
         ObscuredPrefs.SetDouble("TapDamage", 1);
         level = 1;
+        totalDamage = 1;
+        UpdateStats();
     }
 
     public void Purchase()

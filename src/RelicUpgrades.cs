@@ -114,6 +114,8 @@ public class RelicUpgrades : MonoBehaviour
         ObscuredPrefs.SetInt(saveName + "Level", 0);
         ObscuredPrefs.SetFloat(saveName + "Boost", 1);
         level = 0;
+        totalMultiplier = 1;
+        UpdateStats();
     }
 
     public void Purchase()
