@@ -14,7 +14,7 @@ public class InputTouch : MonoBehaviour
 
             // Only the first touch's Began phase counts, and touches over UI elements are ignored
             // so buttons don't also trigger a hit.
-            if (phase == TouchPhase.Began && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() )
+            if (phase == TouchPhase.Began && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(touch.fingerId) )
             {
                 if (OnTouchScreen != null){
 				    	OnTouchScreen();

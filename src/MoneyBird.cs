@@ -44,10 +44,11 @@ public class MoneyBird : MonoBehaviour
             money = System.Math.Round(time2 * System.Math.Pow(baseVar, level));
 
             // This flag makes the next init() show the bird in place instead of scheduling a
-            // normal flight. The pending spawn timer is killed so the bird is not moved while it
-            // waits to be tapped.
+            // normal flight. The pending spawn timer and a running flight are killed so the bird is
+            // not moved while it waits to be tapped.
             isComingBack = true;
             time.Kill();
+            rect.DOKill();
             rect.anchoredPosition = new Vector2(-312, 440);
             canvas.alpha = 1;
             canvas.interactable = true;
