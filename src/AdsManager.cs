@@ -14,7 +14,7 @@ public class AdsManager : MonoBehaviour {
 
 	public static AdsManager instance {
 		get {
-			if ((UnityEngine.Object) _instance == (UnityEngine.Object) null)
+			if (_instance == null)
                 _instance = FindObjectOfType(typeof(AdsManager)) as AdsManager;
 
 			return _instance;

@@ -69,7 +69,7 @@ public class CrewMember : MonoBehaviour {
 			
 			GetComponent<Image>().sprite = frameAttack;
 
-			RectTransform munition = ((GameObject)Instantiate (munitionPrefab)).GetComponent<RectTransform>();
+			RectTransform munition = Instantiate (munitionPrefab).GetComponent<RectTransform>();
 			munition.SetParent(munitionSpawnpoint, false);
             munition.anchoredPosition = Vector2.zero;
             // Spawned at the spawn point, then reparented next to the crew member so the flight

@@ -42,7 +42,7 @@ public class Hero : MonoBehaviour {
     }
 
     RectTransform _CreateListDamageText() {
-        RectTransform obj = (RectTransform)Instantiate(damageTextPrefab);
+        RectTransform obj = Instantiate(damageTextPrefab);
         obj.SetParent(manager.gameObject.transform.parent, false);
         obj.gameObject.SetActive(false);
         obstacleDamageTextPrefabList.Add(obj);
