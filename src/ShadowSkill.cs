@@ -22,7 +22,7 @@ public class ShadowSkill : MonoBehaviour
 
     private Tween tween;
     private Tweener tweenCD;
-    private float elapsed;
+    private float timeLeft;
 
     void OnEnable()
     {
@@ -65,12 +65,12 @@ public class ShadowSkill : MonoBehaviour
             // Effective cooldown = stored CD (default baseCooldown) minus baseCooldown times
             // (SkillCDBoost - 1). Example: 600 - 600 * 0.2 = 480.
             float cd = ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - (baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1));
-            // A positive elapsed means the tweener was rebuilt from a shorter remaining time, so
-            // Elapsed() counts from that point. Adding cd - elapsed turns it back into seconds
+            // A positive timeLeft means the tweener was rebuilt from a shorter remaining time, so
+            // Elapsed() counts from that point. Adding cd - timeLeft turns it back into seconds
             // since the full start. Example: 100 + 480 - 300 = 280.
-            if (elapsed > 0)
+            if (timeLeft > 0)
             {
-                ObscuredPrefs.SetFloat(saveName + "CDTime", tweenCD.Elapsed() + cd - elapsed);
+                ObscuredPrefs.SetFloat(saveName + "CDTime", tweenCD.Elapsed() + cd - timeLeft);
             }
             else
             {
@@ -84,13 +84,13 @@ public class ShadowSkill : MonoBehaviour
         float shadowCDTime = ObscuredPrefs.GetFloat(saveName + "CDTime");
         if (tweenCD != null && tweenCD.IsPlaying())
         {
-            // Here elapsed holds the time left, not the time run. It is kept for the conversion at
-            // quit, and a positive one is the time left that the rebuilt tweener started from.
-            elapsed = (elapsed > 0 ? elapsed : ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1)) - tweenCD.Elapsed() - (float)time;
-            if (elapsed > 0)
+            // timeLeft is kept for the conversion at quit; a positive one is the time left that the
+            // rebuilt tweener started from.
+            timeLeft = (timeLeft > 0 ? timeLeft : ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1)) - tweenCD.Elapsed() - (float)time;
+            if (timeLeft > 0)
             {
                 button.interactable = false;
-                tweenCD.ChangeStartValue(elapsed, elapsed);
+                tweenCD.ChangeStartValue(timeLeft, timeLeft);
             }
             else
             {
@@ -100,13 +100,13 @@ public class ShadowSkill : MonoBehaviour
         else if (shadowCDTime > 0)
         {
             float cd = ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - (baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1));
-            elapsed = cd - shadowCDTime - (float)time;
-            if (elapsed > 0)
+            timeLeft = cd - shadowCDTime - (float)time;
+            if (timeLeft > 0)
             {
                 button.interactable = false;
                 // The rebuilt tweener covers only the time left, which is why the fill runs over
                 // that span.
-                tweenCD = DOVirtual.Float(elapsed, 0, elapsed, onCooldown).OnComplete(onCooldownOver);
+                tweenCD = DOVirtual.Float(timeLeft, 0, timeLeft, onCooldown).OnComplete(onCooldownOver);
             }
             else
             {
@@ -157,7 +157,7 @@ public class ShadowSkill : MonoBehaviour
         button.interactable = true;
         text.text = string.Empty;
         tweenCD.Kill();
-        elapsed = 0;
+        timeLeft = 0;
         // Setting this to null is what lets Spawn and onCheckAvailable allow the button again.
         tweenCD = null;
     }

@@ -87,8 +87,8 @@ public class Skills : MonoBehaviour
         if (shadowTweenCD != null && shadowTweenCD.IsPlaying())
         {
             // If this is above zero the cooldown is still running after the time away.
-            float elapsed = ObscuredPrefs.GetFloat("ShadowCD", 600) - shadowTweenCD.Elapsed() - (float)time;
-            if (elapsed > 0)
+            float timeLeft = ObscuredPrefs.GetFloat("ShadowCD", 600) - shadowTweenCD.Elapsed() - (float)time;
+            if (timeLeft > 0)
             {
                 shadowTweenCD.Goto(shadowTweenCD.Elapsed() + (float)time, true);
             }
@@ -100,8 +100,8 @@ public class Skills : MonoBehaviour
         else if (shadowCDTime > 0)
         {
             float cd = ObscuredPrefs.GetFloat("ShadowCD", 600);
-            float elapsed = cd - shadowCDTime - (float)time;
-            if (elapsed > 0)
+            float timeLeft = cd - shadowCDTime - (float)time;
+            if (timeLeft > 0)
             {
                 buttonShadow.interactable = false;
                 shadowTweenCD = DOVirtual.Float(cd, 0, cd, onShadowCooldown).OnComplete(onShadowCooldownOver);

@@ -20,7 +20,7 @@ public class ValueSkill : MonoBehaviour
 
     private Tween tween;
     private Tweener tweenCD;
-    private float elapsed;
+    private float timeLeft;
 
     void OnEnable()
     {
@@ -62,11 +62,11 @@ public class ValueSkill : MonoBehaviour
             // Same effective cooldown as in Spawn. It must match there, or a restored countdown
             // would be wrong.
             float cd = ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - (baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1));
-            if (elapsed > 0)
+            if (timeLeft > 0)
             {
                 // Converts time run since a rebuilt start back to time since the full start:
                 // Elapsed + cd - time left.
-                ObscuredPrefs.SetFloat(saveName + "CDTime", tweenCD.Elapsed() + cd - elapsed);
+                ObscuredPrefs.SetFloat(saveName + "CDTime", tweenCD.Elapsed() + cd - timeLeft);
             }
             else
             {
@@ -80,12 +80,12 @@ public class ValueSkill : MonoBehaviour
         float skillCDTime = ObscuredPrefs.GetFloat(saveName + "CDTime");
         if (tweenCD != null && tweenCD.IsPlaying())
         {
-            // elapsed is the time left after the time away; 0 or less ends the cooldown now.
-            elapsed = (elapsed > 0 ? elapsed : ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - (baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1))) - tweenCD.Elapsed() - (float)time;
-            if (elapsed > 0)
+            // timeLeft is what remains after the time away; 0 or less ends the cooldown now.
+            timeLeft = (timeLeft > 0 ? timeLeft : ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - (baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1))) - tweenCD.Elapsed() - (float)time;
+            if (timeLeft > 0)
             {
                 button.interactable = false;
-                tweenCD.ChangeStartValue(elapsed, elapsed);
+                tweenCD.ChangeStartValue(timeLeft, timeLeft);
             }
             else
             {
@@ -95,11 +95,11 @@ public class ValueSkill : MonoBehaviour
         else if (skillCDTime > 0)
         {
             float cd = ObscuredPrefs.GetFloat(saveName + "CD", baseCooldown) - (baseCooldown * (ObscuredPrefs.GetFloat("SkillCDBoost", 1) - 1));
-            elapsed = cd - skillCDTime - (float)time;
-            if (elapsed > 0)
+            timeLeft = cd - skillCDTime - (float)time;
+            if (timeLeft > 0)
             {
                 button.interactable = false;
-                tweenCD = DOVirtual.Float(elapsed, 0, elapsed, onBoostCooldown).OnComplete(onBoostCooldownOver);
+                tweenCD = DOVirtual.Float(timeLeft, 0, timeLeft, onBoostCooldown).OnComplete(onBoostCooldownOver);
             }
             else
             {
@@ -150,7 +150,7 @@ public class ValueSkill : MonoBehaviour
         button.interactable = true;
         text.text = string.Empty;
         tweenCD.Kill();
-        elapsed = 0;
+        timeLeft = 0;
         tweenCD = null;
     }
 }
