@@ -128,11 +128,10 @@ public class FisherGuy : MonoBehaviour {
 
 		enemy.SetParent (ship);
 
-		RectTransform et = enemy.GetComponent<RectTransform> ();
 		// Bottom pivot, with y lowered by the height so the sprite stays in place while its feet
 		// become the anchor.
-		et.pivot = new Vector2 (0.5f, 0f);
-		et.anchoredPosition = new Vector2 (et.anchoredPosition.x, et.anchoredPosition.y - et.sizeDelta.y );
+		enemy.pivot = new Vector2 (0.5f, 0f);
+		enemy.anchoredPosition = new Vector2 (enemy.anchoredPosition.x, enemy.anchoredPosition.y - enemy.sizeDelta.y );
 		if (!enemy.GetComponent<Enemy> ().isBoss) {
 			enemy.DOJumpAnchorPos (new Vector2 (45, -270), 100f, 1, 0.5f/speedup).OnComplete (onLanded);
 		} else {

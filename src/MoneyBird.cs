@@ -37,11 +37,11 @@ public class MoneyBird : MonoBehaviour
             // Away time is capped at 360000 seconds (100 hours), so the reward uses at most 6000
             // whole minutes.
             timer = timer > 360000 ? 360000 : timer;
-            int time2 = Mathf.FloorToInt((float)timer / 60f);
+            int minutes = Mathf.FloorToInt((float)timer / 60f);
             
             // The return reward scales with whole minutes away. For example, 10 minutes at level 5
             // gives round(10 * 1.3^5) = round(37.13) = 37 coins.
-            money = System.Math.Round(time2 * System.Math.Pow(baseVar, level));
+            money = System.Math.Round(minutes * System.Math.Pow(baseVar, level));
 
             // This flag makes the next init() show the bird in place instead of scheduling a
             // normal flight. The pending spawn timer and a running flight are killed so the bird is

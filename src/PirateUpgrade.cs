@@ -61,8 +61,7 @@ public class PirateUpgrade : MonoBehaviour
     {
         // Cost is 2 * level + 1 + round(1.136^level). At level 1 that is 3 + 1 = 4. At level 10 it
         // is 21 + round(3.58) = 25.
-        int cost = (level * 2) + 1;
-        costs = cost + System.Math.Round(System.Math.Pow(costVar, level));
+        costs = (level * 2) + 1 + System.Math.Round(System.Math.Pow(costVar, level));
         
         // The damage growth base steps up at levels 50, 150 and 200. This makes each later upgrade
         // worth more.

@@ -70,8 +70,7 @@ public class Withdrawel : MonoBehaviour
             double curR = ObscuredPrefs.GetDouble("TotalRubys", 0);
             // Rubies accumulate across resets, and the coin, coral, level, boss and minion state starts
             // over. Reloading the scene makes every component re-read prefs.
-            double bRs = curR + baseR + gems;
-            ObscuredPrefs.SetDouble("TotalRubys",bRs );
+            ObscuredPrefs.SetDouble("TotalRubys", curR + baseR + gems);
             ObscuredPrefs.SetDouble("TotalCoins", 0);
             ObscuredPrefs.SetDouble("TotalGems", 0);
             ObscuredPrefs.SetInt("MainLevel", 1);
