@@ -107,9 +107,9 @@ public class AdsManager : MonoBehaviour {
             return;
 
 		Debug.Log("BANNER SHOW NOW");
-		HZBannerShowOptions hzBannerLeftPosition = new HZBannerShowOptions ();
-		hzBannerLeftPosition.Position = HZBannerShowOptions.POSITION_TOP;
-		HZBannerAd.ShowWithOptions (hzBannerLeftPosition);
+		HZBannerShowOptions showOptions = new HZBannerShowOptions ();
+		showOptions.Position = HZBannerShowOptions.POSITION_TOP;
+		HZBannerAd.ShowWithOptions (showOptions);
 	}
 
 	public void HideBanner() {
