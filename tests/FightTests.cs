@@ -13,9 +13,9 @@ public class FightTests
         host.Run("click Play");
         host.Run("wait 2");
         Assert.Equal(0, Fresh.Find<RectTransform>("Ship").anchoredPosition.x);
-        Assert.False(Fresh.Find<RectTransform>("StartScreen").gameObject.activeInHierarchy);
-        Assert.True(Fresh.Find<RectTransform>("Menu").gameObject.activeInHierarchy);
-        Assert.True(Fresh.Find<RectTransform>("Line").gameObject.activeInHierarchy);
+        Assert.False(Fresh.Shown("StartScreen"));
+        Assert.True(Fresh.Shown("Menu"));
+        Assert.True(Fresh.Shown("Line"));
     }
 
     /// <summary>Restarts with the prefs set, clicks Play and waits until the enemy landed and the line is down.</summary>
@@ -28,7 +28,6 @@ public class FightTests
     }
 
     private static Enemy Foe() => Engine.Components<Enemy>().Single(e => e.gameObject.activeInHierarchy);
-
 
     [Fact]
     public void FishingThrowsAnEnemyOnTheShipThatTapsHitOnlyOnceItLanded()
@@ -63,7 +62,7 @@ public class FightTests
         host.Run("tap 2");
         host.Run("wait 3.1");
         Assert.Equal(4, ObscuredPrefs.GetDouble("TotalCoins"), 6);
-        Assert.Equal("4", Fresh.Find<TextMeshProUGUI>("Coins").text);
+        Assert.Equal("4", Fresh.Text("Coins"));
         Assert.Equal(2, ObscuredPrefs.GetInt("Minion"));
         Assert.Equal("86", Foe().lifeText.text);
     }
@@ -87,7 +86,7 @@ public class FightTests
         host.Run("wait 2.1");
         Assert.Equal((2, 1), (ObscuredPrefs.GetInt("MainLevel"), ObscuredPrefs.GetInt("Minion")));
         Assert.Equal(new long[] { 2 }, Social.scores["level"]);
-        Assert.Equal("2", Fresh.Find<TextMeshProUGUI>("Level").text);
+        Assert.Equal("2", Fresh.Text("Level"));
         Assert.Equal("39", Foe().lifeText.text);
     }
 
@@ -153,7 +152,7 @@ public class FightTests
         Assert.Equal(gemAlpha, Fresh.Find<CanvasGroup>("GemCounter").alpha);
         host.Run("wait 2");
         Assert.Equal(paid, ObscuredPrefs.GetDouble(total), 6);
-        Assert.Equal(paid.ToString(), Fresh.Find<TextMeshProUGUI>(text).text);
+        Assert.Equal(paid.ToString(), Fresh.Text(text));
         Assert.Equal(0, ObscuredPrefs.GetDouble(total == "TotalGems" ? "TotalCoins" : "TotalGems"));
     }
 

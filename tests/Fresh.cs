@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -49,6 +50,12 @@ public static class Fresh
     public static bool Shown(string name)
     {
         return Find<RectTransform>(name).gameObject.activeInHierarchy;
+    }
+
+    /// <summary>The text of the shown TextMeshPro object of that name.</summary>
+    public static string Text(string name)
+    {
+        return Engine.Components<TextMeshProUGUI>().First(t => t.gameObject.name == name && t.gameObject.activeInHierarchy).text;
     }
 
     public static T Find<T>(string name) where T : Component

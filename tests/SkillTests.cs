@@ -1,18 +1,12 @@
 using System;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class SkillTests
 {
-    private static string Text(string name)
-    {
-        return Engine.Components<TextMeshProUGUI>().First(t => t.gameObject.name == name && t.gameObject.activeInHierarchy).text;
-    }
-
     private static int Clones()
     {
         return Engine.Components<ShadowClone>().Count(c => c.gameObject.activeInHierarchy);
@@ -51,11 +45,11 @@ public class SkillTests
         Assert.Equal(0, Clones());
         Assert.All(keys, k => Assert.Equal(1f, ObscuredPrefs.GetFloat(k)));
         Assert.Equal(new[] { "9:28", "9:55", "29:55", "19:55", "19:55" },
-            new[] { "Shadow", "CrewDamage", "CrewSpeed", "TapDamage", "CoinBoost" }.Select(b => Text(b + "Time")));
+            new[] { "Shadow", "CrewDamage", "CrewSpeed", "TapDamage", "CoinBoost" }.Select(b => Fresh.Text(b + "Time")));
         Assert.InRange(Fresh.Find<Image>("CrewDamageCD").fillAmount, 0.99f, 0.995f);
         Assert.All(boosts, b => Assert.False(host.Click(b)));
         host.Run("wait 570");
-        Assert.Equal("", Text("ShadowTime"));
+        Assert.Equal("", Fresh.Text("ShadowTime"));
         Assert.True(host.Click("Shadow"));
     }
 
@@ -72,18 +66,18 @@ public class SkillTests
         ObscuredPrefs.SetFloat("ShadowCD", 90);
         host = Fight(Fresh.Restart(host), 1);
         Assert.Equal(1, Fresh.Find<CanvasGroup>("ShadowSkill").alpha);
-        Assert.Equal("318", Text("EnemyHealth"));
+        Assert.Equal("318", Fresh.Text("EnemyHealth"));
 
         host.Run("click ShadowSkill");
         host.Run("wait 1");
         Assert.Equal(1, Clones());
-        Assert.Equal("" + (318 - 32 * 4), Text("EnemyHealth"));
+        Assert.Equal("" + (318 - 32 * 4), Fresh.Text("EnemyHealth"));
         host.Run("wait 29");
         Assert.Equal(0, Clones());
-        Assert.Equal("0:59", Text("ShadowSkillTime"));
+        Assert.Equal("0:59", Fresh.Text("ShadowSkillTime"));
         Assert.False(host.Click("ShadowSkill"));
         host.Run("wait 60");
-        Assert.Equal("", Text("ShadowSkillTime"));
+        Assert.Equal("", Fresh.Text("ShadowSkillTime"));
         Assert.True(host.Click("ShadowSkill"));
     }
 
@@ -107,10 +101,10 @@ public class SkillTests
         host.Run("tap");
         host.Run("wait 3");
         Assert.Equal(4, ObscuredPrefs.GetDouble("TotalCoins"));
-        Assert.Equal("0:56", Text("CoinSkillTime"));
+        Assert.Equal("0:56", Fresh.Text("CoinSkillTime"));
         Assert.False(host.Click("CoinSkill"));
         host.Run("wait 57");
-        Assert.Equal("", Text("CoinSkillTime"));
+        Assert.Equal("", Fresh.Text("CoinSkillTime"));
         Assert.True(host.Click("CoinSkill"));
     }
 
@@ -129,14 +123,14 @@ public class SkillTests
         host.Run("click TapDamage");
         host.Run("wait 31");
         host.Run("tap");
-        Assert.Equal("28", Text("EnemyHealth"));
+        Assert.Equal("28", Fresh.Text("EnemyHealth"));
         host.Run("click TapDamageSkill");
         host.Run("wait 44");
         host.Run("tap");
-        Assert.Equal("24", Text("EnemyHealth"));
+        Assert.Equal("24", Fresh.Text("EnemyHealth"));
         host.Run("wait 2");
         host.Run("tap");
-        Assert.Equal("22", Text("EnemyHealth"));
+        Assert.Equal("22", Fresh.Text("EnemyHealth"));
     }
 
     /// <summary>
@@ -173,15 +167,15 @@ public class SkillTests
                 ObscuredPrefs.SetString("SysTime", "" + DateTime.Now.AddSeconds(-away));
                 host = restart ? Fresh.Start(true) : host;
                 host.Run(restart ? "" : "resume");
-                Assert.True(away < 90 || Text(text) == "");
+                Assert.True(away < 90 || Fresh.Text(text) == "");
             }
             if (away < 90)
             {
-                Assert.Matches("^0:2[6-8]$", Text(text));
+                Assert.Matches("^0:2[6-8]$", Fresh.Text(text));
                 Assert.False(host.Click(button));
                 host.Run("wait 29");
             }
-            Assert.Equal("", Text(text));
+            Assert.Equal("", Fresh.Text(text));
             Assert.True(host.Click(button));
         }
     }

@@ -1,13 +1,11 @@
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class UpgradeTests
 {
-    private static string Text(string name) => Engine.Components<TextMeshProUGUI>().Last(t => t.gameObject.name == name && t.gameObject.activeInHierarchy).text;
     private static bool Interactable(string name) => Fresh.Find<Button>(name).interactable;
     private static int Count(string name) => Engine.Components<RectTransform>().Count(r => r.gameObject.name == name && r.gameObject.activeInHierarchy);
 
@@ -31,11 +29,11 @@ public class UpgradeTests
         Assert.True(host.Click("BuyHero"));
         Assert.Equal(2, ObscuredPrefs.GetDouble("TapDamage"));
         Assert.Equal(6, ObscuredPrefs.GetDouble("TotalCoins"));
-        Assert.Equal("Level 2", Text("HeroLevel"));
+        Assert.Equal("Level 2", Fresh.Text("HeroLevel"));
         Assert.False(Fresh.Shown("HeroArrow"));
         host.Run("wait 2.2");
         host.Run("tap");
-        Assert.Equal("28", Text("EnemyHealth"));
+        Assert.Equal("28", Fresh.Text("EnemyHealth"));
     }
 
     [Fact]
@@ -50,7 +48,7 @@ public class UpgradeTests
         Assert.Equal(1, Count("Gunner(Clone)"));
         Assert.Equal(0, ObscuredPrefs.GetDouble("TotalCoins"));
         host.Run("wait 2.6");
-        Assert.Equal("5", Text("EnemyHealth"));
+        Assert.Equal("5", Fresh.Text("EnemyHealth"));
         host.Run("wait 1");
         Assert.Equal(2, ObscuredPrefs.GetInt("Minion"));
         Assert.False(GameManager.hasEnemy());
@@ -96,10 +94,10 @@ public class UpgradeTests
         Assert.Equal(1.1f, ObscuredPrefs.GetFloat("CrewDPSRelicBoost"));
         Assert.True(Fresh.Shown("CrewDPSRelicImage"));
         Assert.False(Fresh.Shown("GameSpeedImage"));
-        Assert.Equal("2", Text("GameSpeedCost"));
+        Assert.Equal("2", Fresh.Text("GameSpeedCost"));
         Assert.True(host.Click("BuyGameSpeed"));
         Assert.Equal(0, ObscuredPrefs.GetDouble("TotalRubys"));
-        Assert.Equal("4", Text("GoldDropCost"));
+        Assert.Equal("4", Fresh.Text("GoldDropCost"));
         Assert.False(Interactable("BuyGoldDrop"));
     }
 
@@ -113,10 +111,10 @@ public class UpgradeTests
         ObscuredPrefs.SetInt("GoldDropLevel", 3);
         host.Run("click Play");
         host.Run("wait 2");
-        Assert.Equal("8", Text("CrewDPSRelicCost"));
-        Assert.Equal("4", Text("GameSpeedCost"));
-        Assert.Equal("1", Text("GoldDropCost"));
-        Assert.Equal("4", Text("SkullGoldDropCost"));
+        Assert.Equal("8", Fresh.Text("CrewDPSRelicCost"));
+        Assert.Equal("4", Fresh.Text("GameSpeedCost"));
+        Assert.Equal("1", Fresh.Text("GoldDropCost"));
+        Assert.Equal("4", Fresh.Text("SkullGoldDropCost"));
     }
 
     [Fact]
@@ -134,10 +132,10 @@ public class UpgradeTests
         host = Fresh.Restart(host);
         host.Run("click Play");
         host.Run("wait 2");
-        Assert.Equal("Max", Text("GameSpeedCost"));
+        Assert.Equal("Max", Fresh.Text("GameSpeedCost"));
         Assert.False(Interactable("BuyGameSpeed"));
         Assert.True(host.Click("BuyGoldDrop"));
-        Assert.Equal("Max", Text("GoldDropCost"));
+        Assert.Equal("Max", Fresh.Text("GoldDropCost"));
         Assert.False(Interactable("BuyGoldDrop"));
         Assert.Equal(99, ObscuredPrefs.GetDouble("TotalRubys"));
         host.Run("wait 1.1");
@@ -167,7 +165,7 @@ public class UpgradeTests
         Assert.False(Interactable("Withdraw"));
         ObscuredPrefs.SetInt("PirateUpgradeLevel", 300);
         GameManager.UpdateValues();
-        Assert.Contains(">5<", Text("WithdrawDescription"));
+        Assert.Contains(">5<", Fresh.Text("WithdrawDescription"));
         Assert.True(host.Click("Withdraw"));
         host.Run("wait 0.1");
         Assert.Equal(6, ObscuredPrefs.GetDouble("TotalRubys"));
@@ -183,6 +181,6 @@ public class UpgradeTests
         Assert.True(Fresh.Shown("Play"));
         Assert.False(Fresh.Shown("Menu"));
         Assert.Equal(0, Count("Gunner(Clone)"));
-        Assert.Equal("1", Text("Level"));
+        Assert.Equal("1", Fresh.Text("Level"));
     }
 }
